@@ -1,0 +1,26 @@
+namespace WrappedReaper {
+    public enum AnyShareAction {
+        TS_SpeedSendGeneralAP = 0,
+        TS_SpeedSendGeneralLAN = 1,
+        TS_SpeedSendActualAP = 2,
+        TS_SpeedSendActualLAN = 3,
+        TS_SpeedReceivedGeneralAP = 4,
+        TS_SpeedReceivedGeneralLAN = 5,
+        TS_SpeedReceivedActualAP = 6,
+        TS_SpeedReceivedActualLAN = 7,
+        TS_SlowDetails1 = 8,
+        TS_SlowDetails2 = 9,
+        TS_StartHotspot = 10,
+        TS_ScanDevices = 11,
+        TS_ConnectToAP = 12,
+        TS_ConnectChannel = 13,
+        TS_ListenChannel = 14,
+        TS_SendActionResult = 15,
+        TS_ReceivedActionResult = 16,
+        TS_SendResult = 17,
+        TS_SendError = 18,
+        TS_ReceivedResult = 19,
+        TS_ReceivedError = 20,
+        TS_NULL = 21,
+    }
+}
