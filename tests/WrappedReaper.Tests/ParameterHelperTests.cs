@@ -98,5 +98,69 @@ namespace WrappedReaper.Tests
             Assert.Equal("1048576", p["filesize"]);
             Assert.Equal(">=1M, <2M", p["filesize_g"]);
         }
+
+        [Fact]
+        public void BatchResultGroupsTheCounts()
+        {
+            var pairs = Run(AnyShareAction.TS_SendActionResult, 0, 97, "pc_to_pad_android", 100);
+            Assert.Equal(new[] { "result", "peer_device", "total_cnt_g", "failed_cnt_g", "cancel_cnt_g" }, Keys(pairs));
+            var p = Pairs(pairs);
+            Assert.StartsWith("success", p["result"]);
+            Assert.Equal("pc_to_pad_android", p["peer_device"]);
+            Assert.Equal(">90, <=100", p["total_cnt_g"]);
+            Assert.Equal("[1,50]", p["failed_cnt_g"]);
+            Assert.Equal("[1,50]", p["cancel_cnt_g"]);
+
+            var large = Pairs(Run(AnyShareAction.TS_ReceivedActionResult, 0, 1000, "phone_to_pc_windows", 2500));
+            Assert.Equal(">2K", large["total_cnt_g"]);
+            Assert.Equal(">500", large["failed_cnt_g"]);
+        }
+
+        [Fact]
+        public void ErrorGivesTypeAndMessage()
+        {
+            var received = Run(AnyShareAction.TS_ReceivedError, 3, "Remote offline abnormal", "pad_to_phone_iOS");
+            Assert.Equal(new[] { "peer_device", "error_type", "error_message" }, Keys(received));
+            Assert.Equal("remote_offline_abnormal", received[1].Value);
+            Assert.Equal("Remote offline abnormal", received[2].Value);
+
+            var sent = Pairs(Run(AnyShareAction.TS_SendError, 0, null, "pc_to_phone_android"));
+            Assert.Equal("unknown_error_type", sent["error_type"]);
+            Assert.Equal("no errors", sent["error_message"]);
+        }
+
+        public static IEnumerable<object[]> PeerDevices()
+        {
+            foreach (var local in new[] { "phone", "pad", "pc" })
+                foreach (var remote in new[] { "phone", "pad", "pc" })
+                    foreach (var system in new[] { "android", "iOS", "windows" })
+                        yield return new object[] { local + "_to_" + remote + "_" + system, local + "_to_" + remote + "_" + system };
+            yield return new object[] { "pc_to_pc_linux", "peer_device_null" };
+        }
+
+        [Theory]
+        [MemberData(nameof(PeerDevices))]
+        public void PeerDeviceNamesLocalRemoteAndSystem(string input, string expected)
+        {
+            Assert.Equal(expected, Pairs(Run(AnyShareAction.TS_SendError, 1, "Network error", input))["peer_device"]);
+        }
+
+        [Theory]
+        [InlineData("Not enough space on disk", "not_enough_space")]
+        [InlineData("Network error", "network_error")]
+        [InlineData("File not found", "file_not_found")]
+        [InlineData("Cannot create file", "cannot_create_file")]
+        [InlineData("Local offline normal", "local_offline_normal")]
+        [InlineData("Local offline abnormal", "local_offline_abnormal")]
+        [InlineData("PeerDisconnected", "local_offline_abnormal")]
+        [InlineData("Remote offline normal", "remote_offline_normal")]
+        [InlineData("Remote offline abnormal", "remote_offline_abnormal")]
+        [InlineData("Not support collection", "not_support_collection")]
+        [InlineData("Not support filetype", "not_support_filetype")]
+        [InlineData("Timed out", "unknown_error_type")]
+        public void ErrorTypeFollowsTheErrorText(string error, string expected)
+        {
+            Assert.Equal(expected, Pairs(Run(AnyShareAction.TS_SendError, 1, error, "pc_to_phone_android"))["error_type"]);
+        }
     }
 }

@@ -170,6 +170,42 @@ namespace WrappedReaper
             return StringEnum.file_count_g.gt10k;
         }
 
+        private StringEnum.total_cnt_g get_total_cnt_g(int count)
+        {
+            if (count <= 50)
+                return StringEnum.total_cnt_g.b1_50;
+            if (count > 50 && count <= 60)
+                return StringEnum.total_cnt_g.b50_60;
+            if (count > 60 && count <= 70)
+                return StringEnum.total_cnt_g.b60_70;
+            if (count > 70 && count <= 80)
+                return StringEnum.total_cnt_g.b70_80;
+            if (count > 80 && count <= 90)
+                return StringEnum.total_cnt_g.b80_90;
+            if (count > 90 && count <= 100)
+                return StringEnum.total_cnt_g.b90_100;
+            if (count > 100 && count <= 150)
+                return StringEnum.total_cnt_g.b100_150;
+            if (count > 150 && count <= 200)
+                return StringEnum.total_cnt_g.b150_200;
+            if (count > 200 && count <= 300)
+                return StringEnum.total_cnt_g.b200_300;
+            if (count > 300 && count <= 500)
+                return StringEnum.total_cnt_g.b300_500;
+            if (count > 500 && count <= 1000)
+                return StringEnum.total_cnt_g.b500_1k;
+            if (count > 1000 && count <= 2000)
+                return StringEnum.total_cnt_g.b1_2k;
+            return StringEnum.total_cnt_g.gt2k;
+        }
+
+        private StringEnum.failed_cnt_g get_failed_cnt_g(int count)
+        {
+            if (count > 500)
+                return StringEnum.failed_cnt_g.gt500;
+            return (StringEnum.failed_cnt_g)get_total_cnt_g(count);
+        }
+
         private StringEnum.connect_time get_connect_time(TimeSpan ts)
         {
             int m = (int)ts.TotalMilliseconds;
@@ -319,16 +355,16 @@ namespace WrappedReaper
                 return StringEnum.error_type.file_not_found;
             if (err_info.Contains("create") && err_info.Contains("file"))
                 return StringEnum.error_type.cannot_create_file;
-            if (err_info.Contains("local") && err_info.Contains("offline") && err_info.Contains("normal"))
-                return StringEnum.error_type.local_offline_normal;
             if (err_info.Contains("local") && err_info.Contains("offline") && err_info.Contains("abnormal"))
                 return StringEnum.error_type.local_offline_abnormal;
+            if (err_info.Contains("local") && err_info.Contains("offline") && err_info.Contains("normal"))
+                return StringEnum.error_type.local_offline_normal;
             if (err_info.Contains("peerdisconnected"))
                 return StringEnum.error_type.local_offline_abnormal;
-            if (err_info.Contains("remote") && err_info.Contains("offline") && err_info.Contains("normal"))
-                return StringEnum.error_type.remote_offline_normal;
             if (err_info.Contains("remote") && err_info.Contains("offline") && err_info.Contains("abnormal"))
                 return StringEnum.error_type.remote_offline_abnormal;
+            if (err_info.Contains("remote") && err_info.Contains("offline") && err_info.Contains("normal"))
+                return StringEnum.error_type.remote_offline_normal;
             if (err_info.Contains("not") && err_info.Contains("support") && err_info.Contains("collection"))
                 return StringEnum.error_type.not_support_collection;
             if (err_info.Contains("not") && err_info.Contains("support") && err_info.Contains("filetype"))
@@ -422,9 +458,9 @@ namespace WrappedReaper
                 else if (remote.Contains("pad"))
                 {
                     if (remote.Contains("android"))
-                        ret = StringEnum.peer_device.phone_to_pad_android;
+                        ret = StringEnum.peer_device.pc_to_pad_android;
                     else if (remote.Contains("ios"))
-                        ret = StringEnum.peer_device.phone_to_pad_iOS;
+                        ret = StringEnum.peer_device.pc_to_pad_iOS;
                     else if (remote.Contains("window"))
                         ret = StringEnum.peer_device.pc_to_pad_windows;
                 }
@@ -799,13 +835,13 @@ namespace WrappedReaper
 
             try
             {
-                AddParams((StringEnum.total_cnt_g)int.Parse(inputParam2.ToString()));//total_cnt_g
+                AddParams(get_total_cnt_g(int.Parse(inputParam2.ToString())));//total_cnt_g
 
 
                 int failed = int.Parse(inputParam2.ToString()) - int.Parse(stopResult.ToString());
 
 
-                AddParams((StringEnum.failed_cnt_g)failed);//failed_cnt_g
+                AddParams(get_failed_cnt_g(failed));//failed_cnt_g
 
                 AddParams(StringEnum.cancel_cnt_g.b1_50);//cancel_cnt_g
             }
