@@ -26,24 +26,24 @@ namespace WrappedReaper
                 {
                     throw new ArgumentException("");
                 }
-                string text = ReaperHelper.GetInstallInfo("Channel");
-                if (!string.IsNullOrEmpty(text))
+                string channel = ReaperHelper.GetInstallInfo("Channel");
+                if (!string.IsNullOrEmpty(channel))
                 {
-                    ReaperApi.SetChannel(text);
+                    ReaperApi.SetChannel(channel);
                 }
-                string text2 = "0.0.1";
+                string version = "0.0.1";
                 uint code = 1;
-                if (!string.Equals(text, "DEV", StringComparison.CurrentCultureIgnoreCase))
+                if (!string.Equals(channel, "DEV", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    text2 = GetInstallInfo("Version");
-                    if (!string.IsNullOrEmpty(text2))
+                    version = GetInstallInfo("Version");
+                    if (!string.IsNullOrEmpty(version))
                     {
-                        int num = text2.LastIndexOf('.');
-                        uint.TryParse(text2.Substring(num + 1), out code);
-                        text2 = text2.Substring(0, num);
+                        int lastDot = version.LastIndexOf('.');
+                        uint.TryParse(version.Substring(lastDot + 1), out code);
+                        version = version.Substring(0, lastDot);
                     }
                 }
-                ReaperApi.SetAppVersion(text2);
+                ReaperApi.SetAppVersion(version);
                 ReaperApi.SetVersionCode(code);
                 ReaperApi.SetTerminateTimeoutsMs(1, 1, 1, 1);
                 ReaperApi.SetTrackEnable();
@@ -122,22 +122,19 @@ namespace WrappedReaper
                 Uri requestUri = new Uri("http://int.dpool.sina.com.cn/iplookup/iplookup.php?format=js");
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(requestUri);
                 HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                string text = "";
-                char[] array = new char[256];
-                int num = 0;
+                string strBuff = "";
+                char[] buffer = new char[256];
                 Stream responseStream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = new StreamReader(responseStream, Encoding.UTF8);
-                num = streamReader.Read(array, 0, 256);
-                while (num != 0)
+                int count = streamReader.Read(buffer, 0, buffer.Length);
+                while (count != 0)
                 {
-                    string value = new string(array, 0, num);
-                    text += value;
-                    num = streamReader.Read(array, 0, 256);
+                    strBuff += new string(buffer, 0, count);
+                    count = streamReader.Read(buffer, 0, buffer.Length);
                 }
                 responseStream.Close();
-                Logger.Log("IsLocationInChina strBuff = " + text, LOGSEVERITY.INFO);
-                int num2 = text.IndexOf("\\u4e2d\\u56fd");
-                return num2 > 0;
+                Logger.Log("IsLocationInChina strBuff = " + strBuff, LOGSEVERITY.INFO);
+                return strBuff.IndexOf("\\u4e2d\\u56fd") > 0;
             }
             catch (Exception)
             {
