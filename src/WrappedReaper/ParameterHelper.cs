@@ -382,7 +382,7 @@ namespace WrappedReaper
             const string split_mark = "to";
             int idx = devicestring.IndexOf(split_mark);
             var local = devicestring.Substring(0, idx);
-            var remote = devicestring.Substring(idx + +split_mark.Length);
+            var remote = devicestring.Substring(idx + split_mark.Length);
 
             if (local.Contains("phone"))
             {
@@ -680,15 +680,15 @@ namespace WrappedReaper
             }
             else if (v.GetType() == typeof(StringEnum.failed_cnt_g))
             {
-                string[] total_cnt_g_s = { "[1,50]", ">50, <=60", ">60, <=70", ">70, <=80", ">80, <=90", ">90, <=100",
+                string[] failed_cnt_g_s = { "[1,50]", ">50, <=60", ">60, <=70", ">70, <=80", ">80, <=90", ">90, <=100",
                     ">100, <=150", ">150, <=200", ">200, <=300", ">300, <=500", ">500"  };
-                return total_cnt_g_s[(int)v];
+                return failed_cnt_g_s[(int)v];
             }
             else if (v.GetType() == typeof(StringEnum.cancel_cnt_g))
             {
-                string[] total_cnt_g_s = { "[1,50]", ">50, <=60", ">60, <=70", ">70, <=80", ">80, <=90", ">90, <=100",
+                string[] cancel_cnt_g_s = { "[1,50]", ">50, <=60", ">60, <=70", ">70, <=80", ">80, <=90", ">90, <=100",
                     ">100, <=150", ">150, <=200", ">200, <=300", ">300, <=500", ">500"  };
-                return total_cnt_g_s[(int)v];
+                return cancel_cnt_g_s[(int)v];
             }
             else
                 return v.ToString();
@@ -820,7 +820,7 @@ namespace WrappedReaper
             AddParams(du_g);
 
             string deviceModel = (inputParam1 == null || inputParam1.ToString().Length < 1) ? "deviceModel is null" : inputParam1.ToString();
-            StringEnum.device_model dm = new StringEnum.device_model(deviceModel.ToString());    //device_model
+            StringEnum.device_model dm = new StringEnum.device_model(deviceModel);    //device_model
             AddParams(dm);
         }
 
@@ -984,18 +984,18 @@ namespace WrappedReaper
             double uiRatio_raw = 0.03;
             double writeRatio_raw = 0.03;
             double readRatio_raw = 0.03;
-            double connectration_raw = 0.03;
-            TimeSpan connectime_raw = TimeSpan.FromSeconds(10);
+            double connectRatio_raw = 0.03;
+            TimeSpan connectTime_raw = TimeSpan.FromSeconds(10);
 
             StringEnum.ui_ratio uiRatio = get_ui_ratio(uiRatio_raw);    //ui_ratio
-            StringEnum.connect_ratio connectration = get_connect_ratio(connectration_raw);   //connect_ratio
-            StringEnum.connect_time connectime = get_connect_time(connectime_raw);    //connect_time
+            StringEnum.connect_ratio connectRatio = get_connect_ratio(connectRatio_raw);   //connect_ratio
+            StringEnum.connect_time connectTime = get_connect_time(connectTime_raw);    //connect_time
             StringEnum.write_ratio writeRatio = get_write_ratio(writeRatio_raw);  //write_ratio
             StringEnum.read_ratio readRatio = get_read_ratio(readRatio_raw);      //read_ratio
 
             AddParams(uiRatio);
-            AddParams(connectration);
-            AddParams(connectime);
+            AddParams(connectRatio);
+            AddParams(connectTime);
             AddParams(writeRatio);
             AddParams(readRatio);
         }
@@ -1075,8 +1075,8 @@ namespace WrappedReaper
             AddParams(du_g);
 
             string stopRet = (stopResult == null) ? "no errors" : stopResult.ToString();
-            StringEnum.error_message erType = new StringEnum.error_message(stopRet);    //error_message
-            AddParams(erType);
+            StringEnum.error_message errorMsg = new StringEnum.error_message(stopRet);    //error_message
+            AddParams(errorMsg);
         }
 
         void setParams_TS_ListenChannel()
@@ -1122,8 +1122,8 @@ namespace WrappedReaper
             var er_type = get_error_type(stopRet);
             AddParams(er_type);
 
-            StringEnum.error_message errorMsgImp = new StringEnum.error_message(stopRet);
-            AddParams(errorMsgImp);
+            StringEnum.error_message errorMsg = new StringEnum.error_message(stopRet);
+            AddParams(errorMsg);
         }
 
         void setParams_TS_ReceivedResult()
@@ -1147,8 +1147,8 @@ namespace WrappedReaper
             var er_type = get_error_type(stopRet);
             AddParams(er_type);
 
-            StringEnum.error_message errorMsgImp = new StringEnum.error_message(stopRet);
-            AddParams(errorMsgImp);
+            StringEnum.error_message errorMsg = new StringEnum.error_message(stopRet);
+            AddParams(errorMsg);
         }
 
 
