@@ -113,14 +113,14 @@ namespace StringEnum
     // ファイルサイズ型
     public class filesize
     {
-        long m_count;
-        public filesize(long count)
+        long m_size;
+        public filesize(long size)
         {
-            m_count = count;
+            m_size = size;
         }
         public override string ToString()
         {
-            return m_count.ToString();
+            return m_size.ToString();
         }
     }
 }
